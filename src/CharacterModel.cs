@@ -1,7 +1,5 @@
 using UnityEngine;
 using events;
-using action;
-using setting;
 using model;
 
 public class CharacterModel : GameStageModel

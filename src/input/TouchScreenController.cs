@@ -3,7 +3,6 @@ using UnityEngine;
 using events;
 using model;
 using game;
-using ui;
 using UnityEngine.UI;
 
 

@@ -630,22 +630,22 @@ namespace model {
 			
 			if ( _activeLeft != false ) { 
 				// move sprite to the left
-				diffX += (-1 * (_moveSpeed * moveSpeedPerTimeElapsed));
+				diffX += (-1 * moveSpeedPerTimeElapsed);
 			}
 			
 			if ( _activeRight != false ) {
 				// move sprite to the right
-				diffX += (_moveSpeed * moveSpeedPerTimeElapsed);
+				diffX += moveSpeedPerTimeElapsed;
 			}
 			
 			if ( _activeUp != false ) {
 				// move sprite up
-				diffY += (_moveSpeed * moveSpeedPerTimeElapsed);
+				diffY += moveSpeedPerTimeElapsed;
 			}
 			
 			if ( _activeDown != false ) {
 				// move sprite down
-				diffY += (-1 * (_moveSpeed * moveSpeedPerTimeElapsed));
+				diffY += (-1 * moveSpeedPerTimeElapsed);
 			}
 			
 			// add (or subtract) the amount we want to move this game letter
