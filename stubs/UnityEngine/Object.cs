@@ -28,6 +28,33 @@ namespace UnityEngine
         }
 
         /// <summary>
+        /// So a destroyed object also equals null.
+        /// </summary>
+        public static bool operator ==(Object a, Object b)
+        {
+            if (!a || !b)
+            {
+                return !a && !b;
+            }
+            return ReferenceEquals(a, b);
+        }
+
+        public static bool operator !=(Object a, Object b)
+        {
+            return !(a == b);
+        }
+
+        public override bool Equals(object other)
+        {
+            return ReferenceEquals(this, other);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        /// <summary>
         /// Copies a game object with its children, components and their public fields into the
         /// scene, under its name with "(Clone)" added.
         /// </summary>
