@@ -57,7 +57,6 @@ public static class Program
         GameObject gObjCamera = new GameObject("Main Camera");
         gObjCamera.tag = "MainCamera";
         Camera camera = gObjCamera.AddComponent<Camera>();
-        camera.orthographic = true;
         // 100 pixels to the unit on the 720 pixel high screen, as the sprites are drawn.
         camera.orthographicSize = 3.6f;
         gObjCamera.transform.position = new Vector3(0f, 0f, -10f);

@@ -45,13 +45,6 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public Vector3(float x, float y)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = 0f;
-        }
-
         public static Vector3 forward
         {
             get { return new Vector3(0f, 0f, 1f); }

@@ -153,11 +153,6 @@ namespace UnityEngine
             set { _layer = value; }
         }
 
-        public bool activeSelf
-        {
-            get { return _activeSelf; }
-        }
-
         public bool activeInHierarchy
         {
             get

@@ -118,7 +118,6 @@ namespace UnityEngine
         public const float SCREEN_WIDTH = 1280f;
         public const float SCREEN_HEIGHT = 720f;
 
-        private bool _orthographic = true;
         private float _orthographicSize = 5f;
         private Rect _rect = new Rect(0f, 0f, 1f, 1f);
 
@@ -138,12 +137,6 @@ namespace UnityEngine
                 }
                 return null;
             }
-        }
-
-        public bool orthographic
-        {
-            get { return _orthographic; }
-            set { _orthographic = value; }
         }
 
         /// <summary>
