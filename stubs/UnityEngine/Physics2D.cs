@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: 2D colliders and the overlap tests of Physics2D, made over the
 // world bounds of the enabled box colliders of active objects. No physics simulation.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -98,14 +99,8 @@ namespace UnityEngine
                     found.Add(collider);
                 }
             }
-            // A stable sort, so colliders at the same depth keep the scene's order.
-            List<Collider2D> sorted = new List<Collider2D>();
-            foreach (Collider2D collider in found)
-            {
-                int i = sorted.FindLastIndex(other => other.bounds.center.z <= collider.bounds.center.z);
-                sorted.Insert(i + 1, collider);
-            }
-            return sorted;
+            // OrderBy is stable, so colliders at the same depth keep the scene's order.
+            return found.OrderBy(collider => collider.bounds.center.z).ToList();
         }
     }
 
