@@ -192,7 +192,7 @@ public class GUI_ButtonGeneric : MonoBehaviour
 
 	void SpriteIconCreate()
 	{
-		// Only one icon child is ever created; later calls keep the existing one.
+		// Only one icon child at a time; SetSpriteIcon removes the old one before it creates the next.
 		if( this._gObjIcon != null )
 			return;
 
@@ -208,7 +208,11 @@ public class GUI_ButtonGeneric : MonoBehaviour
 
 	void SpriteIconRemove()
 	{
-		
+		if( this._gObjIcon != null )
+		{
+			GameObject.Destroy( this._gObjIcon );
+			this._gObjIcon = null;
+		}
 	}
 
 

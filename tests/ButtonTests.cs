@@ -75,7 +75,8 @@ public class ButtonTests : SceneTest
         Assert.Same(sprites[3], rend.sprite);
     }
 
-    // SetSpriteIcon before and after Start makes the icon child once, just in front of the button.
+    // SetSpriteIcon before and after Start keeps one icon child, just in front of the button,
+    // showing the sprite of the last call.
     [Fact]
     public void SetSpriteIconCreatesOneIconChild()
     {
@@ -86,12 +87,13 @@ public class ButtonTests : SceneTest
         button.SetSpriteIcon(sprites[5]);
         RunFrames(1);
         button.SetSpriteIcon(sprites[6]);
+        RunFrames(1);
 
         int children = 0;
         foreach (Transform child in button.transform)
         {
             children++;
-            Assert.NotNull(child.GetComponent<SpriteRenderer>().sprite);
+            Assert.Same(sprites[6], child.GetComponent<SpriteRenderer>().sprite);
             Assert.True(child.position.z < button.transform.position.z);
         }
         Assert.Equal(1, children);

@@ -69,12 +69,16 @@ namespace UnityEngine
             return copy;
         }
 
+        /// <summary>
+        /// Takes a game object out of the scene and off its parent, as the engine does.
+        /// </summary>
         public static void Destroy(Object obj)
         {
             GameObject gObj = obj as GameObject;
             if (gObj != null)
             {
                 gObj.LeaveScene();
+                gObj.transform.SetParent(null);
             }
         }
 
