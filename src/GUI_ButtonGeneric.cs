@@ -76,15 +76,19 @@ public class GUI_ButtonGeneric : MonoBehaviour
 		if( this._down )
 			return;
 
-		switch( this._eventCategory )
+		// The over event goes out once per hover; OnMouseExit clears _over.
+		if( !this._over )
 		{
-			case EVENT_CAT_BATTLE_ACTION:
-				GameController.DelegatesAndEvents.BattleActionBtnOver( this.gameObject );
-				break;
+			switch( this._eventCategory )
+			{
+				case EVENT_CAT_BATTLE_ACTION:
+					GameController.DelegatesAndEvents.BattleActionBtnOver( this.gameObject );
+					break;
 
-			default:
-				Debug.Log( "no match found for mouse over _eventCategory: " + this._eventCategory );
-				break;
+				default:
+					Debug.Log( "no match found for mouse over _eventCategory: " + this._eventCategory );
+					break;
+			}
 		}
 
 		this._curSprite = this._spriteBtnOver;

@@ -151,7 +151,7 @@ public class GenericFunctions{
             greatestRectDiff = "y";
         } else if(Mathf.Abs(xDiff) > Mathf.Abs(yDiff)){
             greatestRectDiff = "x";
-        } else if(xDiff == yDiff){
+        } else if(Mathf.Abs(xDiff) == Mathf.Abs(yDiff)){
             greatestRectDiff = "equal";
         }
         ret.overlapX = xDiff;

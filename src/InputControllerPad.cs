@@ -87,7 +87,7 @@ public class InputControllerPad : MonoBehaviour
 			Vector2 anchor     = new Vector2( touchPosv3.x, touchPosv3.y );
 
 			// Only touches over this pad's own collider are handled; a touch dragged off the pad
-			// gets no moved or ended call here.
+			// gets no moved call here, only its end, since that finger holds an anchor.
 			if( collider == Physics2D.OverlapPoint( (Vector2) touchPosv3 ))
 			{
 				if (Input.GetTouch(i).phase == TouchPhase.Began) 
@@ -98,6 +98,10 @@ public class InputControllerPad : MonoBehaviour
 
 				if( Input.GetTouch(i).phase == TouchPhase.Moved ) 
 					this.TouchMoved( Input.GetTouch( i ).fingerId, Input.GetTouch( i ).position );
+			}
+			else if( this._allTouchesAnchorPoint.ContainsKey( Input.GetTouch( i ).fingerId ) && ( Input.GetTouch(i).phase == TouchPhase.Ended || Input.GetTouch(i).phase == TouchPhase.Canceled ) )
+			{
+				this.TouchEnded( Input.GetTouch( i ).fingerId );
 			}
 		}
 
@@ -337,6 +341,11 @@ public class InputControllerPad : MonoBehaviour
 
 		this._allTouchesAnchorPoint.Remove( fingerID );
 
+		this._dirActiveLeft  = false;
+		this._dirActiveUp    = false;
+		this._dirActiveRight = false;
+		this._dirActiveDown  = false;
+
 		this._sphereRequiresVisualUpdate = true;
 		this._arrowsRequireVisualUpdate  = true;
 	}
@@ -503,13 +512,13 @@ public class InputControllerPad : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Dictionary.Add throws if the finger already has an anchor.
+	/// A finger that already has an anchor gets the new one in its place.
 	/// </summary>
 	private void SetFingerAnchorPosition( int fingerID, Vector2 anchor )
 	{
 		if( this._padMode == PAD_MODE_DYNAMIC )
 		{
-			this._allTouchesAnchorPoint.Add( fingerID, anchor );
+			this._allTouchesAnchorPoint[ fingerID ] = anchor;
 		}
 		else if( this._padMode == PAD_MODE_STANDARD_8D ||  this._padMode == PAD_MODE_STANDARD_4D)
 		{
@@ -528,7 +537,7 @@ public class InputControllerPad : MonoBehaviour
 
 		// The pad centre is turned into screen coordinates so it matches touch positions.
 		Vector3 pos = Camera.main.WorldToScreenPoint( this.gameObject.transform.position );
-		this._allTouchesAnchorPoint.Add( fingerID, pos );
+		this._allTouchesAnchorPoint[ fingerID ] = pos;
 	}
 
 }

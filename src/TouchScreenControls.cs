@@ -184,7 +184,9 @@ public class TouchScreenControls : MonoBehaviour {
 	// check for mouse up event
 	void  CheckMouseInputs () {
 		// Buttons react on mouse release, matching the touch path that acts on TouchPhase.Ended.
-		if (!Input.GetMouseButtonUp(MOUSE_CLICK_LEFT)) {
+		// While fingers are down the release is the device's copy of a touch, which TouchEnded
+		// has pressed already.
+		if (!Input.GetMouseButtonUp(MOUSE_CLICK_LEFT) || Input.touchCount > 0) {
 			return;
 		} else {
 			Vector3 wp = Input.mousePosition;

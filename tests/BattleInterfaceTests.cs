@@ -88,7 +88,7 @@ public class BattleInterfaceTests : SceneTest
         AssertSelected("BtnAction0");
     }
 
-    // J9: a click on an enemy box selects it, the green arrow giving way to a red one; a tap presses an action button; a second trigger in the same frame is dropped.
+    // J9: a click on an enemy box selects it, the green arrow giving way to a red one; a tap presses an action button; a second trigger in the same frame is dropped, and a tap with the device's mouse copy presses once.
     [Fact]
     public void AClickSelectsAnEnemyBoxAndATapPressesAnActionOnce()
     {
@@ -121,5 +121,16 @@ public class BattleInterfaceTests : SceneTest
         RunFrames(1);
         generic.ForceTrigger();
         Assert.Equal(presses + 2, _pressed.Count);
+
+        // A tap that the device also reports as a mouse click presses a team box once.
+        presses = _pressed.Count;
+        Input.SetTouch(0, ScreenPoint(box));
+        Input.SetMousePosition(ScreenPoint(box));
+        Input.SetMouseButton(0, true);
+        RunFrames(1);
+        Input.LiftTouch(0);
+        Input.SetMouseButton(0, false);
+        RunFrames(1);
+        Assert.Equal(presses + 1, _pressed.Count);
     }
 }

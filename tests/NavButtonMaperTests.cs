@@ -64,6 +64,26 @@ public class NavButtonMaperTests : SceneTest
         Assert.Same(single, maper.Down);
     }
 
+    // Past its edge the actions panel hands the focus to a named side block; an empty block's up to the closest block keeps it.
+    [Fact]
+    public void PastABorderTheFocusMovesToTheNamedBlockOrStays()
+    {
+        GUINavButtonMaper maper = new GUINavButtonMaper();
+        maper.BlockCreate("PanelBattleActions", -1, "BattleTeam0", "", "", "", 0f, 0f);
+        ItemAdd(maper, "PanelBattleActions", 0f, 0f);
+        maper.BlockCreate("BattleTeam0", 0, "", "", "PanelBattleActions", "", -3f, 0f);
+        ItemAdd(maper, "BattleTeam0", -3f, 1f);
+        GameObject second = ItemAdd(maper, "BattleTeam0", -3f, 0f);
+
+        maper.SelectBlockFirstIndex("PanelBattleActions");
+        Assert.Null(maper.Left);
+        Assert.Same(second, maper.Down);
+
+        maper.BlockCreate("empty", 2, "", GUINavButtonMaperBlock.GOTO_CLOSEST_BLOCK, "", "", 3f, 0f);
+        maper.SelectBlockFirstIndex("empty");
+        Assert.Null(maper.Up);
+    }
+
     // An unknown block id is logged and gives null, the active block stays; team ids find their block.
     [Fact]
     public void LookupsByBlockIdAndTeamId()

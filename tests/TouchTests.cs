@@ -28,7 +28,7 @@ public class TouchTests : SceneTest
         AssertArrows(false, false, false, false);
     }
 
-    // J4: touches in the dead zone or off the pad fire nothing; a drag switches the arrow (4-way); a lift off the pad releases.
+    // J4: touches in the dead zone or off the pad fire nothing; a drag switches the arrow (4-way); a lift off the pad releases, other fingers down or not.
     [Fact]
     public void ThePadFiresOnlyOutsideItsDeadZoneAndSwitchesOnADrag()
     {
@@ -55,7 +55,7 @@ public class TouchTests : SceneTest
         Assert.Equal(start.y + 0.15f, player.transform.position.y, 0.016f);
         Assert.Equal(2, player.GetComponent<Animator>().GetInteger("facingDirection"));
 
-        // Dragged off the pad, the lift is not seen there: the frame with no finger releases.
+        // Dragged off the pad, the finger still releases all when it lifts.
         Input.SetTouch(0, new Vector2(centre.x, centre.y + 100f));
         RunFrames(1);
         Input.LiftTouch(0);
@@ -63,6 +63,19 @@ public class TouchTests : SceneTest
         float y = player.transform.position.y;
         RunFrames(5);
         Assert.Equal(y, player.transform.position.y);
+        AssertArrows(false, false, false, false);
+
+        // With another finger still down elsewhere, the lift off the pad releases all the same.
+        Input.SetTouch(0, new Vector2(centre.x + 40f, centre.y));
+        Input.SetTouch(1, new Vector2(1200f, 700f));
+        RunFrames(2);
+        Input.SetTouch(0, new Vector2(centre.x + 100f, centre.y));
+        RunFrames(1);
+        Input.LiftTouch(0);
+        RunFrames(2);
+        float x = player.transform.position.x;
+        RunFrames(5);
+        Assert.Equal(x, player.transform.position.x);
         AssertArrows(false, false, false, false);
     }
 

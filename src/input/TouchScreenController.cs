@@ -48,6 +48,12 @@ namespace input
 			GameController.DelegatesAndEvents.OnBattleActionBtnOut += HandleOnBattleActionBtnOut;
 		}
 
+		private void OnDestroy()
+		{
+			GameController.DelegatesAndEvents.OnBattleActionBtnOver -= HandleOnBattleActionBtnOver;
+			GameController.DelegatesAndEvents.OnBattleActionBtnOut -= HandleOnBattleActionBtnOut;
+		}
+
 		private void Update()
 		{
 			// Stored each frame but not read elsewhere in this class.

@@ -312,11 +312,13 @@ namespace GUI.GUINavButtonMaper
 					if(b.TopBorderGoTo == GUINavButtonMaperBlock.GOTO_CLOSEST_BLOCK)
 						{
 
-						// Anchor is not null here, because Up returns null before any search when
-						// the block has no anchor.
-						Vector3 pos = b.Anchor.transform.position;
+						// Up also returns null when the block has no anchor, e.g. an empty block.
+						if(b.Anchor != null)
+							{
+							Vector3 pos = b.Anchor.transform.position;
 
-						Debug.Log ("not yet implemented::find closest block: " + pos);
+							Debug.Log ("not yet implemented::find closest block: " + pos);
+							}
 						}
 					else if (b.TopBorderGoTo != string.Empty && b.TopBorderGoTo != GUINavButtonMaperBlock.LOOP_OPPOSITE)
 						{
@@ -365,7 +367,7 @@ namespace GUI.GUINavButtonMaper
 
 		/// <summary>
 		/// The direction picks the entry item: leaving the actions panel upward lands on the
-		/// target's last item and downward on its first.
+		/// target's last item, and downward or sideways on its first.
 		/// </summary>
 		private void ChangeActiveBlockTo(string blockID, string direction)
 			{
@@ -385,7 +387,7 @@ namespace GUI.GUINavButtonMaper
 					indexZeroGameObj = SelectBlockLastIndex (blockID);
 
 					} 
-				else if (direction == "down")
+				else
 					{
 					
 					indexZeroGameObj = SelectBlockFirstIndex (blockID);
