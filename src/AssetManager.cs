@@ -98,9 +98,8 @@ public class AssetManager : MonoBehaviour {
 		public static void ResourcePrepareSpriteSheet(string spriteSheet)
 			{
 
-			// "/"[0] is the char '/', so this splits on slashes; for "a/Terrain/grass" the parts
-			// are "a", "Terrain", "grass".
-			string [] pathParts = spriteSheet.Split("/"[0]);
+			// For "a/Terrain/grass" the parts are "a", "Terrain", "grass".
+			string [] pathParts = spriteSheet.Split('/');
 
 			// Folder names are compared case-sensitively, so "terrain" falls through to the log
 			// branch.

@@ -206,7 +206,7 @@ public class GUI_ButtonGeneric : MonoBehaviour
 		// The small negative z places the icon just in front of the button sprite.
 		this._gObjIcon.transform.localPosition = new Vector3( 0, 0, -0.0001f );
 
-		SpriteRenderer rend = this._gObjIcon.AddComponent<SpriteRenderer>() as SpriteRenderer;
+		SpriteRenderer rend = this._gObjIcon.AddComponent<SpriteRenderer>();
 		rend.sprite         = this._spriteIcon;
 	}
 

@@ -83,12 +83,12 @@ public class InputControllerPad : MonoBehaviour
 
 		for( int i=0; i < Input.touchCount; i++ )
 		{
-			Vector3 touchPosv3 = Camera.main.ScreenToWorldPoint( (Vector3)Input.GetTouch( i ).position );
+			Vector3 touchPosv3 = Camera.main.ScreenToWorldPoint( Input.GetTouch( i ).position );
 			Vector2 anchor     = new Vector2( touchPosv3.x, touchPosv3.y );
 
 			// Only touches over this pad's own collider are handled; a touch dragged off the pad
 			// gets no moved call here, only its end, since that finger holds an anchor.
-			if( collider == Physics2D.OverlapPoint( (Vector2) touchPosv3 ))
+			if( collider == Physics2D.OverlapPoint( touchPosv3 ))
 			{
 				if (Input.GetTouch(i).phase == TouchPhase.Began) 
 					this.TouchBegan( Input.GetTouch( i ).fingerId, Input.GetTouch( i ).position );

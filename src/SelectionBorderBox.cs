@@ -50,7 +50,7 @@ public class SelectionBorderBox : MonoBehaviour
 		Vector3       neededScale = collider.bounds.size;
 
 		Image img                  = this.gameObject.GetComponentInChildren<UnityEngine.UI.Image>();
-		RectTransform imgTransform = (RectTransform)img.GetComponent<RectTransform>();
+		RectTransform imgTransform = img.GetComponent<RectTransform>();
 
 		Vector3 startScale = imgTransform.sizeDelta;
 

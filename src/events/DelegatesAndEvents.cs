@@ -21,7 +21,7 @@ namespace events
         /// <summary>
         /// Clearing removes every handler, including ones added by other objects.
         /// </summary>
-        public void BattleActionBtnPressedClear() { this.OnBattleActionBtnPressed = (GameObjectEvent)null; }
+        public void BattleActionBtnPressedClear() { this.OnBattleActionBtnPressed = null; }
         public void BattleActionBtnPressed(GameObject gObj) 
         {       
             // The null check avoids a NullReferenceException when nobody has subscribed.
@@ -30,7 +30,7 @@ namespace events
 
         // BattleActionBtnOver
         public event GameObjectEvent OnBattleActionBtnOver;
-        public void BattleActionBtnOverClear() { this.OnBattleActionBtnOver = (GameObjectEvent)null; }
+        public void BattleActionBtnOverClear() { this.OnBattleActionBtnOver = null; }
         public void BattleActionBtnOver(GameObject gObj)
         {
             if (this.OnBattleActionBtnOver != null) { this.OnBattleActionBtnOver(gObj); }
@@ -38,7 +38,7 @@ namespace events
 
         // BattleActionBtnOut
         public event GameObjectEvent OnBattleActionBtnOut;
-        public void BattleActionBtnOutClear() { this.OnBattleActionBtnOut = (GameObjectEvent)null; }
+        public void BattleActionBtnOutClear() { this.OnBattleActionBtnOut = null; }
         public void BattleActionBtnOut(GameObject gObj)
         {
             if (this.OnBattleActionBtnOut != null) { this.OnBattleActionBtnOut(gObj); }
@@ -46,7 +46,7 @@ namespace events
 
         // GUIButtonPressed 
         public event GameObjectEvent OnGUIButtonPressed;
-        public void GUIButtonPressedClear() { this.OnGUIButtonPressed = (GameObjectEvent)null; }
+        public void GUIButtonPressedClear() { this.OnGUIButtonPressed = null; }
         public void GUIButtonPressed(GameObject gObj)
         {
             if (this.OnGUIButtonPressed != null) { this.OnGUIButtonPressed(gObj); }
@@ -62,7 +62,7 @@ namespace events
         {
             if (this.OnTeamItemBoxUnitPressed != null) { this.OnTeamItemBoxUnitPressed(gObj); }
         }
-        public void TeamItemBoxUnitPressedClear() { this.OnTeamItemBoxUnitPressed = (GameObjectEvent)null; }
+        public void TeamItemBoxUnitPressedClear() { this.OnTeamItemBoxUnitPressed = null; }
 
 
         // KeyboardLeftArrowDown
@@ -78,10 +78,10 @@ namespace events
         public event GameObjectEvent OnKeyboardRightArrowDown;
         public event GameObjectEvent OnKeyboardDownArrowDown;
 
-        public void KeyboardLeftArrowDownClear() { this.OnKeyboardLeftArrowDown = (GameObjectEvent)null; }
-        public void KeyboardUpArrowDownClear() { this.OnKeyboardUpArrowDown = (GameObjectEvent)null; }
-        public void KeyboardRightArrowDownClear() { this.OnKeyboardRightArrowDown = (GameObjectEvent)null; }
-        public void KeyboardDownArrowDownClear() { this.OnKeyboardDownArrowDown = (GameObjectEvent)null; }
+        public void KeyboardLeftArrowDownClear() { this.OnKeyboardLeftArrowDown = null; }
+        public void KeyboardUpArrowDownClear() { this.OnKeyboardUpArrowDown = null; }
+        public void KeyboardRightArrowDownClear() { this.OnKeyboardRightArrowDown = null; }
+        public void KeyboardDownArrowDownClear() { this.OnKeyboardDownArrowDown = null; }
 
         /// <summary>
         /// The GameObject passed in is forwarded unchanged to every handler.
@@ -118,10 +118,10 @@ namespace events
         public event GameObjectEvent OnKeyboardRightArrowReleased;
         public event GameObjectEvent OnKeyboardDownArrowReleased;
 
-        public void KeyboardLeftArrowReleasedClear() { this.OnKeyboardLeftArrowReleased = (GameObjectEvent)null; }
-        public void KeyboardUpArrowReleasedClear() { this.OnKeyboardUpArrowReleased = (GameObjectEvent)null; }
-        public void KeyboardRightArrowReleasedClear() { this.OnKeyboardRightArrowReleased = (GameObjectEvent)null; }
-        public void KeyboardDownArrowReleasedClear() { this.OnKeyboardDownArrowReleased = (GameObjectEvent)null; }
+        public void KeyboardLeftArrowReleasedClear() { this.OnKeyboardLeftArrowReleased = null; }
+        public void KeyboardUpArrowReleasedClear() { this.OnKeyboardUpArrowReleased = null; }
+        public void KeyboardRightArrowReleasedClear() { this.OnKeyboardRightArrowReleased = null; }
+        public void KeyboardDownArrowReleasedClear() { this.OnKeyboardDownArrowReleased = null; }
 
         public void KeyboardLeftArrowReleased(GameObject gObj)
         {
@@ -156,10 +156,10 @@ namespace events
         public event GameObjectEvent OnTouchPadRightArrowDown;
         public event GameObjectEvent OnTouchPadDownArrowDown;
 
-        public void TouchPadLeftArrowDownClear() { this.OnTouchPadLeftArrowDown = (GameObjectEvent)null; }
-        public void TouchPadUpArrowDownClear() { this.OnTouchPadUpArrowDown = (GameObjectEvent)null; }
-        public void TouchPadRightArrowDownClear() { this.OnTouchPadRightArrowDown = (GameObjectEvent)null; }
-        public void TouchPadDownArrowDownClear() { this.OnTouchPadDownArrowDown = (GameObjectEvent)null; }
+        public void TouchPadLeftArrowDownClear() { this.OnTouchPadLeftArrowDown = null; }
+        public void TouchPadUpArrowDownClear() { this.OnTouchPadUpArrowDown = null; }
+        public void TouchPadRightArrowDownClear() { this.OnTouchPadRightArrowDown = null; }
+        public void TouchPadDownArrowDownClear() { this.OnTouchPadDownArrowDown = null; }
 
         public void TouchPadLeftArrowDown(GameObject gObj)
         {
@@ -191,10 +191,10 @@ namespace events
         public event GameObjectEvent OnTouchPadRightArrowReleased;
         public event GameObjectEvent OnTouchPadDownArrowReleased;
 
-        public void TouchPadLeftArrowReleasedClear() { this.OnTouchPadLeftArrowReleased = (GameObjectEvent)null; }
-        public void TouchPadUpArrowReleasedClear() { this.OnTouchPadUpArrowReleased = (GameObjectEvent)null; }
-        public void TouchPadRightArrowReleasedClear() { this.OnTouchPadRightArrowReleased = (GameObjectEvent)null; }
-        public void TouchPadDownArrowReleasedClear() { this.OnTouchPadDownArrowReleased = (GameObjectEvent)null; }
+        public void TouchPadLeftArrowReleasedClear() { this.OnTouchPadLeftArrowReleased = null; }
+        public void TouchPadUpArrowReleasedClear() { this.OnTouchPadUpArrowReleased = null; }
+        public void TouchPadRightArrowReleasedClear() { this.OnTouchPadRightArrowReleased = null; }
+        public void TouchPadDownArrowReleasedClear() { this.OnTouchPadDownArrowReleased = null; }
 
         /// <summary>
         /// Each call reaches only handlers subscribed at the moment of the call.

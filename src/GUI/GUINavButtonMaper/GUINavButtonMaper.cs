@@ -647,7 +647,7 @@ namespace GUI.GUINavButtonMaper
 				return null;
 				}
 				
-			_gObjAnchor = _map[0] as GameObject;
+			_gObjAnchor = _map[0];
 
 			return _gObjAnchor;
 			}
@@ -660,7 +660,7 @@ namespace GUI.GUINavButtonMaper
 				return null;
 				}
 
-			_gObjAnchor = _map[_map.Count -1] as GameObject;
+			_gObjAnchor = _map[_map.Count -1];
 
 			return _gObjAnchor;
 			}
@@ -725,7 +725,7 @@ namespace GUI.GUINavButtonMaper
 			GameObject gMatch = null;
 
 
-			Vector2 t0 = (Vector2)_gObjAnchor.transform.position;
+			Vector2 t0 = _gObjAnchor.transform.position;
 
 			Vector2 t1 ;
 
@@ -737,7 +737,7 @@ namespace GUI.GUINavButtonMaper
 			
 				obj = _map [i];
 
-				t1 = (Vector2)obj.transform.position;
+				t1 = obj.transform.position;
 
 				// The strict comparison excludes the anchor itself and anything in the same
 				// column.
@@ -812,7 +812,7 @@ namespace GUI.GUINavButtonMaper
 			GameObject gMatch = null;
 
 		
-			Vector2 t0 = (Vector2)_gObjAnchor.transform.position;
+			Vector2 t0 = _gObjAnchor.transform.position;
 
 			Vector2 t1 ;
 
@@ -824,7 +824,7 @@ namespace GUI.GUINavButtonMaper
 
 				obj = _map [i];
 
-				t1 = (Vector2)obj.transform.position;
+				t1 = obj.transform.position;
 
 				if (t1.x > t0.x) 
 					{
@@ -893,7 +893,7 @@ namespace GUI.GUINavButtonMaper
 
 			GameObject gMatch = null;
 
-			Vector2 t0 = (Vector2)_gObjAnchor.transform.position;
+			Vector2 t0 = _gObjAnchor.transform.position;
 
 			Vector2 t1;
 
@@ -905,7 +905,7 @@ namespace GUI.GUINavButtonMaper
 
 				obj = _map [i];
 
-				t1 = (Vector2)obj.transform.position;
+				t1 = obj.transform.position;
 
 				if (t1.y > t0.y) 
 					{
@@ -974,7 +974,7 @@ namespace GUI.GUINavButtonMaper
 
 			GameObject gMatch = null;
 
-			Vector2 t0 = (Vector2)_gObjAnchor.transform.position;
+			Vector2 t0 = _gObjAnchor.transform.position;
 
 			Vector2 t1;
 
@@ -986,7 +986,7 @@ namespace GUI.GUINavButtonMaper
 
 				obj = _map [i];
 
-				t1 = (Vector2)obj.transform.position;
+				t1 = obj.transform.position;
 
 				if (t1.y < t0.y) 
 					{
@@ -1061,7 +1061,7 @@ namespace GUI.GUINavButtonMaper
 
 			GameObject gMatch = null;
 
-			Vector2 t0 = (Vector2)_gObjAnchor.transform.position;
+			Vector2 t0 = _gObjAnchor.transform.position;
 
 			Vector2 t1;
 
@@ -1073,7 +1073,7 @@ namespace GUI.GUINavButtonMaper
 
 				obj = _map [i];
 
-				t1 = (Vector2)obj.transform.position;
+				t1 = obj.transform.position;
 
 				if (t1.x > t0.x) 
 					{
@@ -1111,7 +1111,7 @@ namespace GUI.GUINavButtonMaper
 
 			GameObject gMatch = null;
 
-			Vector2 t0 = (Vector2)_gObjAnchor.transform.position;
+			Vector2 t0 = _gObjAnchor.transform.position;
 
 			Vector2 t1;
 
@@ -1123,7 +1123,7 @@ namespace GUI.GUINavButtonMaper
 
 				obj = _map [i];
 
-				t1 = (Vector2)obj.transform.position;
+				t1 = obj.transform.position;
 
 				if (t1.x < t0.x) 
 					{
@@ -1162,7 +1162,7 @@ namespace GUI.GUINavButtonMaper
 
 			GameObject gMatch = null;
 
-			Vector2 t0 = (Vector2)_gObjAnchor.transform.position;
+			Vector2 t0 = _gObjAnchor.transform.position;
 
 			Vector2 t1;
 
@@ -1174,7 +1174,7 @@ namespace GUI.GUINavButtonMaper
 
 				obj = _map [i];
 
-				t1 = (Vector2)obj.transform.position;
+				t1 = obj.transform.position;
 
 				if (t1.y > t0.y) 
 					{
@@ -1213,7 +1213,7 @@ namespace GUI.GUINavButtonMaper
 
 			GameObject gMatch = null;
 
-			Vector2 t0 = (Vector2)_gObjAnchor.transform.position;
+			Vector2 t0 = _gObjAnchor.transform.position;
 
 			Vector2 t1;
 
@@ -1225,7 +1225,7 @@ namespace GUI.GUINavButtonMaper
 
 				obj = _map [i];
 
-				t1 = (Vector2)obj.transform.position;
+				t1 = obj.transform.position;
 
 				if (t1.y < t0.y) 
 					{
