@@ -73,9 +73,7 @@ public class GameMap : MonoBehaviour
 
         Vector3 pos = new Vector3();
         TerrainTile terrainTile = null;
-        int count = 0;
         string terrainID = string.Empty;
-        string terrainType = string.Empty;
 
         for (int row = 0; row < _rows; row++)
         {
@@ -114,8 +112,6 @@ public class GameMap : MonoBehaviour
                 {
                     terrainTile.SetTerrain(int.Parse(terrainID));
                 }
-
-                count++;
             }
         } // end rows
         _terrainTileWidth = terrainTileWidth;
@@ -184,7 +180,6 @@ public class GameMap : MonoBehaviour
 
         Vector3 pos;
         EnvironmentBlock envBlock = null;
-        int count = 0;
         string elementID = string.Empty;
 
         for (int row = 0; row < _rows; row++)
@@ -230,7 +225,6 @@ public class GameMap : MonoBehaviour
                 }
                 // Depth is set again after centring, since it depends on the final y.
                 GenericFunctions.SortZOnY(gObjEnvBlocks);
-                count++;
             }
         } // end rows
        
@@ -252,8 +246,6 @@ public class GameMap : MonoBehaviour
         EnvironmentBlock envBlock = null;
 
         Vector3 gameObjectPos;
-
-        int count = 0;
 
         for (int row = 0; row < _rows; row++) 
         {
@@ -279,7 +271,6 @@ public class GameMap : MonoBehaviour
                 }
                 
                 GenericFunctions.SortZOnY(gObjEnvironmentBlock);
-                count++;
             }
         }
     }

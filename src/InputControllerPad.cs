@@ -84,7 +84,6 @@ public class InputControllerPad : MonoBehaviour
 		for( int i=0; i < Input.touchCount; i++ )
 		{
 			Vector3 touchPosv3 = Camera.main.ScreenToWorldPoint( Input.GetTouch( i ).position );
-			Vector2 anchor     = new Vector2( touchPosv3.x, touchPosv3.y );
 
 			// Only touches over this pad's own collider are handled; a touch dragged off the pad
 			// gets no moved call here, only its end, since that finger holds an anchor.
@@ -532,9 +531,6 @@ public class InputControllerPad : MonoBehaviour
 
 	private void DefaultFingerPostionCentered( int fingerID )
 	{
-		float xPos = this.gameObject.transform.position.x;
-		float yPos = this.gameObject.transform.position.y;
-
 		// The pad centre is turned into screen coordinates so it matches touch positions.
 		Vector3 pos = Camera.main.WorldToScreenPoint( this.gameObject.transform.position );
 		this._allTouchesAnchorPoint[ fingerID ] = pos;

@@ -32,7 +32,6 @@ public class TouchScreenControls : MonoBehaviour {
 	}
 	
 	private void  mouseClickLeft (){
-		Vector3 target = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 		GameObject gObj = objectAtMousePosition();
 		if (gObj == null) {
 			return;
@@ -126,10 +125,6 @@ public class TouchScreenControls : MonoBehaviour {
 		
 		int i = 0;
 		for( i = 0; i < Input.touchCount; i++ ){
-			
-			Vector3 wp = Camera.main.ScreenToWorldPoint(Input.GetTouch(i).position);
-			Vector2 t = new Vector2(wp.x, wp.y);
-			
 			
 			if( Input.GetTouch (i).phase == TouchPhase.Began ){		
 				TouchBegan (Input.GetTouch(i).fingerId, Input.GetTouch (i).position);

@@ -292,8 +292,7 @@ namespace input
 				if(sprightRenderer != null){
 					// The cone stretches along x only, one unit per 0.32 world units of distance
 					// between the button and the main camera.
-					float yScale = (distance/0.32f);
-					float xScale = yScale;
+					float xScale = (distance/0.32f);
 					sprightRenderer.transform.localScale = new Vector3(xScale,1f,0f);
 				}
 				// Rotates the cone around the screen axis so it points from the button toward the

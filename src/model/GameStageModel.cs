@@ -658,11 +658,6 @@ namespace model {
 			newPos.y = newY;
 			newPos.z = newZ;
 			
-			float boundaryBuffer = 0.5f; // additional distance we want tbe left blank when detecting collision
-			// boundary x/y, check against marble width/height
-			// find direction we are checking, calculate the coordinates and raycast that
-			float newDirectionAngle = GenericFunctions.relativeDirectionAngle(curPos.x, curPos.y, newX, newY);
-			
 			// MARBLE
 			Vector2 boundingBoxNew;
 			// Lower-left and upper-right corners of this model's collider box around its current
@@ -687,19 +682,10 @@ namespace model {
 			
 			if ( cs.Length >0 ) {
 				
-				BoxCollider2D playerCollider = gameObject.GetComponent<BoxCollider2D>();
-				
 				BoxCollider2D boxCollider;
 				Collider2D col;
 				
 				// go through all the collider objects we found and perform collision resolution
-				float totalYdiff = 0.0f;
-				float totalXdiff = 0.0f;
-
-				float halfWidth = playerCollider.size.x / 2.0f;
-				float diffX2;
-				float diffY2;
-				
 				DataContainer.RectOverlapResult overlapResult = null;
 				
 				float xMaxForceToAdd = 0;
@@ -730,7 +716,7 @@ namespace model {
 						} else if ( overlapResult.greatestDiff == "y" ) {
 							
 							
-							if ( Mathf.Abs(xMaxForceToAdd + 0) <= Mathf.Abs(overlapResult.overlapX + 0) ) {
+							if ( Mathf.Abs(xMaxForceToAdd) <= Mathf.Abs(overlapResult.overlapX) ) {
 								xMaxForceToAdd = overlapResult.overlapX;
 							}
 							

@@ -111,8 +111,6 @@ namespace GUI.GUINavButtonMaper
 				
 			string id = string.Empty;
 
-			GameObject foundObj = null;
-
 			GUINavButtonMaperBlock b = null;
 	
 			foreach(KeyValuePair<string, GUINavButtonMaperBlock> pair in _dBlocks)
@@ -140,8 +138,6 @@ namespace GUI.GUINavButtonMaper
 
 			GUINavButtonMaperBlock b = null;
 
-			GameObject foundObj = null;
-
 			_dBlocks.TryGetValue (blockID, out b);
 
 			if(b != null)
@@ -162,8 +158,6 @@ namespace GUI.GUINavButtonMaper
 			{
 
 			GUINavButtonMaperBlock b = null;
-
-			GameObject foundObj = null;
 
 			_dBlocks.TryGetValue (blockID, out b);
 
