@@ -36,9 +36,8 @@ public class SelectionBorderBox : MonoBehaviour
 		}
 		else
 		{
-			// Tween channels 0 and 1 drive x and y; 3 and 4 drive width and height.
-			this._tweenX.TweenTo( this.gameObject, 0, startPos.x, neededPos.x, this._transitionDuration );
-			this._tweenY.TweenTo( this.gameObject, 1, startPos.y, neededPos.y, this._transitionDuration );
+			this._tweenX.TweenTo( this.gameObject, Tween.TWEEN_X, startPos.x, neededPos.x, this._transitionDuration );
+			this._tweenY.TweenTo( this.gameObject, Tween.TWEEN_Y, startPos.y, neededPos.y, this._transitionDuration );
 
 			this._positionTransitionComplete = false;
 			this._allTransitionsComplete     = false;
@@ -64,8 +63,8 @@ public class SelectionBorderBox : MonoBehaviour
 		{
 			// The offsets leave a margin so the frame borders the item rather than covering its
 			// edges.
-			this._tweenW.TweenTo( this.gameObject, 3, startScale.x, neededScale.x + this._offsetScaleW, this._transitionDuration );
-			this._tweenH.TweenTo( this.gameObject, 4, startScale.y, neededScale.y + this._offsetScaleH, this._transitionDuration );
+			this._tweenW.TweenTo( this.gameObject, Tween.TWEEN_W, startScale.x, neededScale.x + this._offsetScaleW, this._transitionDuration );
+			this._tweenH.TweenTo( this.gameObject, Tween.TWEEN_H, startScale.y, neededScale.y + this._offsetScaleH, this._transitionDuration );
 
 			this._scaleTransitionComplete = false;
 			this._allTransitionsComplete  = false;

@@ -883,9 +883,8 @@ namespace model {
 			float bufferAdd = POSITION_MIN_TRAVEL_DISTANCE;
 			float anyDuration = (timeToWlkHowEver + bufferAdd);
 			
-			// Axis argument 0 drives x and 1 drives y.
-			_tweenX.TweenTo(gameObject, 0, mPosV3.x, posHistoryObject.Position.x, anyDuration);
-			_tweenY.TweenTo(gameObject, 1, mPosV3.y, posHistoryObject.Position.y, anyDuration);
+			_tweenX.TweenTo(gameObject, Tween.TWEEN_X, mPosV3.x, posHistoryObject.Position.x, anyDuration);
+			_tweenY.TweenTo(gameObject, Tween.TWEEN_Y, mPosV3.y, posHistoryObject.Position.y, anyDuration);
 			
 			// If both tweens report completed straight away, no walk is flagged and no walk
 			// animation starts.
@@ -918,13 +917,13 @@ namespace model {
 			
 			int direction;
 			
-			// Only codes 0 (up), 3 (right), 4 (left) and 5 (down) are handled here. Any other code
-			// leaves the direction flags and animation unchanged.
+			// Only the four directions are handled here. Any other code leaves the direction flags
+			// and animation unchanged.
 			direction = GenericFunctions.GetDirection4DFromAngle(relativeAngle);
 			
 			switch ( direction ) {
 				
-			case 4:
+			case GenericFunctions.DIR_LEFT:
 				
 				// Exactly one direction is set, so UpdateFacingDirection faces the model toward
 				// the walk.
@@ -940,7 +939,7 @@ namespace model {
 				
 				break;
 				
-			case 0:
+			case GenericFunctions.DIR_UP:
 				
 				_activeLeft = false;
 				_activeDown = false;
@@ -954,7 +953,7 @@ namespace model {
 				
 				break;
 				
-			case 3:
+			case GenericFunctions.DIR_RIGHT:
 				
 				_activeLeft = false;
 				_activeDown = false;
@@ -968,7 +967,7 @@ namespace model {
 				
 				break;
 				
-			case 5:
+			case GenericFunctions.DIR_DOWN:
 				
 				_activeLeft = false;
 				_activeDown = true;
