@@ -57,20 +57,20 @@ public class GameStageObject : MonoBehaviour
 	public void SetSprite(int indexID)
     {
         Sprite sprite = AssetManager.GetSprite(_spriteSheetFolder, _spriteSheetName, indexID); 
-        SpriteRenderer _spriteRenderer = gameObject.GetComponent<SpriteRenderer>();        
-        _spriteRenderer.sprite = sprite;
+        SpriteRenderer spriteRenderer = gameObject.GetComponent<SpriteRenderer>();        
+        spriteRenderer.sprite = sprite;
     }
 
     public void SpriteRendererEnable()
     {
-        SpriteRenderer _spriteRenderer = gameObject.GetComponent<SpriteRenderer>();        
-        _spriteRenderer.enabled = true;
+        SpriteRenderer spriteRenderer = gameObject.GetComponent<SpriteRenderer>();        
+        spriteRenderer.enabled = true;
     }
 
     public void SpriteRendererDisable()
     {
-        SpriteRenderer _spriteRenderer = gameObject.GetComponent<SpriteRenderer>();        
-        _spriteRenderer.enabled = false;
+        SpriteRenderer spriteRenderer = gameObject.GetComponent<SpriteRenderer>();        
+        spriteRenderer.enabled = false;
     }
 
     /// <summary>
@@ -123,8 +123,8 @@ public class GameStageObject : MonoBehaviour
         _goEnvironmentShadow = (GameObject)Instantiate(resourceGO, pos, Quaternion.identity);
 
         Sprite sprite = AssetManager.GetSprite(_spriteSheetFolder, _spriteSheetName, indexID);
-        SpriteRenderer _spriteRenderer = _goEnvironmentShadow.gameObject.GetComponent<SpriteRenderer>();        
-        _spriteRenderer.sprite = sprite;
+        SpriteRenderer spriteRenderer = _goEnvironmentShadow.gameObject.GetComponent<SpriteRenderer>();        
+        spriteRenderer.sprite = sprite;
     }
 
     protected void ShadowRemove()

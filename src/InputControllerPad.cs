@@ -521,7 +521,7 @@ public class InputControllerPad : MonoBehaviour
 		}
 		else if( this._padMode == PAD_MODE_STANDARD_8D ||  this._padMode == PAD_MODE_STANDARD_4D)
 		{
-			this.DefaultFingerPostionCentered( fingerID );
+			this.DefaultFingerPositionCentered( fingerID );
 		}
 		else
 		{
@@ -529,7 +529,7 @@ public class InputControllerPad : MonoBehaviour
 		}
 	}
 
-	private void DefaultFingerPostionCentered( int fingerID )
+	private void DefaultFingerPositionCentered( int fingerID )
 	{
 		// The pad centre is turned into screen coordinates so it matches touch positions.
 		Vector3 pos = Camera.main.WorldToScreenPoint( this.gameObject.transform.position );

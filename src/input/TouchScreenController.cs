@@ -236,10 +236,10 @@ namespace input
 					_guiCone = (GameObject)Instantiate (guiConePrefab, conePos, Quaternion.identity);
 				}
 			} else {
-				SpriteRenderer sprightRenderer = _guiCone.GetComponentInChildren<SpriteRenderer>();
-				if(sprightRenderer != null){
-					if(!sprightRenderer.enabled){
-						sprightRenderer.enabled = true;
+				SpriteRenderer spriteRenderer = _guiCone.GetComponentInChildren<SpriteRenderer>();
+				if(spriteRenderer != null){
+					if(!spriteRenderer.enabled){
+						spriteRenderer.enabled = true;
 					}
 				}
 			}
@@ -288,12 +288,12 @@ namespace input
 				float distance		= GenericFunctions.getHypotenuse(guiButtonHitPos.x,guiButtonHitPos.y,zoomCamPos.x,zoomCamPos.y);
 
 				_guiCone.transform.position = guiButtonHitPos;
-				SpriteRenderer sprightRenderer = _guiCone.GetComponentInChildren<SpriteRenderer>();
-				if(sprightRenderer != null){
+				SpriteRenderer spriteRenderer = _guiCone.GetComponentInChildren<SpriteRenderer>();
+				if(spriteRenderer != null){
 					// The cone stretches along x only, one unit per 0.32 world units of distance
 					// between the button and the main camera.
 					float xScale = (distance/0.32f);
-					sprightRenderer.transform.localScale = new Vector3(xScale,1f,0f);
+					spriteRenderer.transform.localScale = new Vector3(xScale,1f,0f);
 				}
 				// Rotates the cone around the screen axis so it points from the button toward the
 				// main camera.
@@ -322,10 +322,10 @@ namespace input
 			}
 
 			if(_guiCone != null){
-				SpriteRenderer sprightRenderer = _guiCone.GetComponentInChildren<SpriteRenderer>();
-				if(sprightRenderer != null){
-					if(sprightRenderer.enabled){
-						sprightRenderer.enabled = false;
+				SpriteRenderer spriteRenderer = _guiCone.GetComponentInChildren<SpriteRenderer>();
+				if(spriteRenderer != null){
+					if(spriteRenderer.enabled){
+						spriteRenderer.enabled = false;
 					}
 				}
 			}

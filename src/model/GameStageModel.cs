@@ -13,7 +13,7 @@ namespace model {
 	 * ************* FLOW *****************
 	 * 
 	 * Update -> ValidateAndMove -> PositionChanged -> PositionHistoryStore
-	 *                                              -> GameController.BattleContorller.PositionChange
+	 *                                              -> GameController.BattleController.PositionChange
 	 */
 	public class GameStageModel : MonoBehaviour {
 		
@@ -85,7 +85,7 @@ namespace model {
 		// who we should following, if any
 		private UnityEngine.GameObject _goTargetToFollow;
 		
-		private Animator _animation;
+		private Animator _animator;
 		
 		// holds info of where the obejct hase been in the x,y space
 		private List<PositionHistoryObject> _listPositionHistory = new List<PositionHistoryObject>();
@@ -103,7 +103,7 @@ namespace model {
 		
 		private int _teamID = -1;
 		
-		private int _curAnimSate;
+		private int _curAnimState;
 		private int _curFacingDirection;
 		
 		
@@ -230,7 +230,7 @@ namespace model {
 			
 			// Cached once. Every animation update goes through this, so the object must carry an
 			// Animator.
-			_animation = gameObject.GetComponent<Animator>();
+			_animator = gameObject.GetComponent<Animator>();
 		}
 		
 		private void Start() { 
@@ -320,7 +320,7 @@ namespace model {
 			}
 		}
 		
-		// ****************** HANDLDERS ****************** //
+		// ****************** HANDLERS ****************** //
 		
 		
 		
@@ -336,8 +336,8 @@ namespace model {
 			
 			UpdateFacingDirection();
 			
-			_curAnimSate = ANIMATION_STATE_WALK;
-			UpdateAnimationSatate();
+			_curAnimState = ANIMATION_STATE_WALK;
+			UpdateAnimationState();
 		}
 		
 		
@@ -351,8 +351,8 @@ namespace model {
 			
 			UpdateFacingDirection();
 			
-			_curAnimSate = ANIMATION_STATE_WALK;
-			UpdateAnimationSatate();
+			_curAnimState = ANIMATION_STATE_WALK;
+			UpdateAnimationState();
 		}
 		
 		
@@ -366,8 +366,8 @@ namespace model {
 			
 			UpdateFacingDirection();
 			
-			_curAnimSate = ANIMATION_STATE_WALK;
-			UpdateAnimationSatate();
+			_curAnimState = ANIMATION_STATE_WALK;
+			UpdateAnimationState();
 		}
 		
 		
@@ -381,8 +381,8 @@ namespace model {
 			
 			UpdateFacingDirection();
 			
-			_curAnimSate = ANIMATION_STATE_WALK;
-			UpdateAnimationSatate();
+			_curAnimState = ANIMATION_STATE_WALK;
+			UpdateAnimationState();
 		}
 		
 		
@@ -396,7 +396,7 @@ namespace model {
 			
 			CheckAnyDirectionsActive();
 			
-			UpdateAnimationSatate();
+			UpdateAnimationState();
 		}
 		
 		
@@ -408,7 +408,7 @@ namespace model {
 			
 			CheckAnyDirectionsActive();
 			
-			UpdateAnimationSatate();
+			UpdateAnimationState();
 		}
 		
 		
@@ -420,7 +420,7 @@ namespace model {
 			
 			CheckAnyDirectionsActive();
 			
-			UpdateAnimationSatate();
+			UpdateAnimationState();
 		}
 		
 		
@@ -432,14 +432,14 @@ namespace model {
 			
 			CheckAnyDirectionsActive();
 			
-			UpdateAnimationSatate();
+			UpdateAnimationState();
 		}
 		
 		
-		private void UpdateAnimationSatate() {
+		private void UpdateAnimationState() {
 			
-			_animation.SetInteger(ANIMATOR_VAR_STATE, _curAnimSate);
-			_animation.SetInteger(ANIMATOR_VAR_DIRECTION, _curFacingDirection);
+			_animator.SetInteger(ANIMATOR_VAR_STATE, _curAnimState);
+			_animator.SetInteger(ANIMATOR_VAR_DIRECTION, _curFacingDirection);
 		}
 		
 		
@@ -516,10 +516,10 @@ namespace model {
 				hasAnyDirectionActive = true;
 			} else if (_inBattle == false ) {
 				
-				_curAnimSate = ANIMATION_STATE_STAND;
+				_curAnimState = ANIMATION_STATE_STAND;
 			}
 			
-			UpdateAnimationSatate();
+			UpdateAnimationState();
 			
 			return hasAnyDirectionActive;
 		}
@@ -756,11 +756,11 @@ namespace model {
 				
 				// Looks for the child "head/FaceExpression" only until found. If head exists
 				// without FaceExpression, the lookup repeats on every call.
-				Transform tDudeBody = gameObject.transform.Find("head");
+				Transform tHead = gameObject.transform.Find("head");
 				
-				if ( tDudeBody != null ) {
+				if ( tHead != null ) {
 					
-					Transform tRet = tDudeBody.transform.Find("FaceExpression");
+					Transform tRet = tHead.transform.Find("FaceExpression");
 					
 					if ( tRet == null ) {
 						// do nothing
@@ -801,15 +801,15 @@ namespace model {
 			GameStageModel tModel = _goTargetToFollow.GetComponent<GameStageModel>();
 			
 			// get the target's oldest stored position
-			PositionHistoryObject tPOsHistoryObject = tModel.GetPositionHistoryMax();
+			PositionHistoryObject tPosHistoryObject = tModel.GetPositionHistoryMax();
 			
 			// Null until the leader has stored three positions, so a follower does not move before
 			// then.
-			if ( tPOsHistoryObject == null ) {
+			if ( tPosHistoryObject == null ) {
 				return;
 			}
 			
-			WalkToPosition(tPOsHistoryObject);
+			WalkToPosition(tPosHistoryObject);
 		}
 		
 		public void PositionHistoryStore() {
@@ -879,12 +879,12 @@ namespace model {
 			float relAngle = GenericFunctions.relativeDirectionAngle(mPosV3.x, mPosV3.y, posHistoryObject.Position.x, posHistoryObject.Position.y);
 			
 			// Duration is distance/speed plus 0.1s: 0.45 units at 0.9 gives 0.5 + 0.1 = 0.6s.
-			float timeToWlkHowEver = distanceToMove / _moveSpeed;
+			float timeToWalk = distanceToMove / _moveSpeed;
 			float bufferAdd = POSITION_MIN_TRAVEL_DISTANCE;
-			float anyDuration = (timeToWlkHowEver + bufferAdd);
+			float walkDuration = (timeToWalk + bufferAdd);
 			
-			_tweenX.TweenTo(gameObject, Tween.TWEEN_X, mPosV3.x, posHistoryObject.Position.x, anyDuration);
-			_tweenY.TweenTo(gameObject, Tween.TWEEN_Y, mPosV3.y, posHistoryObject.Position.y, anyDuration);
+			_tweenX.TweenTo(gameObject, Tween.TWEEN_X, mPosV3.x, posHistoryObject.Position.x, walkDuration);
+			_tweenY.TweenTo(gameObject, Tween.TWEEN_Y, mPosV3.y, posHistoryObject.Position.y, walkDuration);
 			
 			// If both tweens report completed straight away, no walk is flagged and no walk
 			// animation starts.
@@ -894,7 +894,7 @@ namespace model {
 			
 			_walkToPositionActive = true;
 			
-			WalkingToNewPositionAnimation(posHistoryObject.Position, relAngle, anyDuration);
+			WalkingToNewPositionAnimation(posHistoryObject.Position, relAngle, walkDuration);
 		}
 		
 		protected virtual void WalkingToNewPositionStart() {
@@ -934,8 +934,8 @@ namespace model {
 				
 				UpdateFacingDirection();
 				
-				_curAnimSate = ANIMATION_STATE_WALK;
-				UpdateAnimationSatate();
+				_curAnimState = ANIMATION_STATE_WALK;
+				UpdateAnimationState();
 				
 				break;
 				
@@ -948,8 +948,8 @@ namespace model {
 				
 				UpdateFacingDirection();
 				
-				_curAnimSate = ANIMATION_STATE_WALK;
-				UpdateAnimationSatate();
+				_curAnimState = ANIMATION_STATE_WALK;
+				UpdateAnimationState();
 				
 				break;
 				
@@ -962,8 +962,8 @@ namespace model {
 				
 				UpdateFacingDirection();
 				
-				_curAnimSate = ANIMATION_STATE_WALK;
-				UpdateAnimationSatate();
+				_curAnimState = ANIMATION_STATE_WALK;
+				UpdateAnimationState();
 				
 				break;
 				
@@ -976,8 +976,8 @@ namespace model {
 				
 				UpdateFacingDirection();
 				
-				_curAnimSate = ANIMATION_STATE_WALK;
-				UpdateAnimationSatate();
+				_curAnimState = ANIMATION_STATE_WALK;
+				UpdateAnimationState();
 				
 				break;
 			}
@@ -987,16 +987,16 @@ namespace model {
 			
 			// Ends when the Animator reports "WeaponReveal" through AnimatorAnimationComplete,
 			// which switches to battle idle.
-			_curAnimSate = ANIM_STATE_BTL_WPN_REVEAL;
-			UpdateAnimationSatate();
+			_curAnimState = ANIM_STATE_BTL_WPN_REVEAL;
+			UpdateAnimationState();
 		}
 		
 		public void AnimatorAnimationComplete(string param) {
 			
 			// Other animation-complete names are ignored.
 			if ( param == "WeaponReveal" ) {
-				_curAnimSate = ANIM_STATE_BTL_IDLE;
-				UpdateAnimationSatate();
+				_curAnimState = ANIM_STATE_BTL_IDLE;
+				UpdateAnimationState();
 				
 				return;
 			}
@@ -1010,13 +1010,13 @@ namespace model {
 			_activeUp = false;
 			
 			// set sate to walk so it goes straight t stand
-			_curAnimSate = ANIMATION_STATE_WALK;
+			_curAnimState = ANIMATION_STATE_WALK;
 			
 			UpdateFacingDirection();
 			
 			CheckAnyDirectionsActive();
 			
-			UpdateAnimationSatate();
+			UpdateAnimationState();
 		}
 		
 	}

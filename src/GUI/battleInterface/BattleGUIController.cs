@@ -264,8 +264,8 @@ namespace GUI.battleInterface {
 			game.GameController.DelegatesAndEvents.OnBattleActionBtnPressed += HandleOnBattleActionBtnPressed;
 			game.GameController.DelegatesAndEvents.OnTeamItemBoxUnitPressed += HandleOnTeamItemBoxUnitPressed;
 			
-			game.GameController.DelegatesAndEvents.OnKeyboardLeftArrowDown += HandlOnKeyboardLeftArrowDown;
-			game.GameController.DelegatesAndEvents.OnKeyboardRightArrowDown += HandlOnKeyboardRightArrowDown;
+			game.GameController.DelegatesAndEvents.OnKeyboardLeftArrowDown += HandleOnKeyboardLeftArrowDown;
+			game.GameController.DelegatesAndEvents.OnKeyboardRightArrowDown += HandleOnKeyboardRightArrowDown;
 			game.GameController.DelegatesAndEvents.OnKeyboardUpArrowDown += HandleOnKeyboardUpArrowDown;
 			game.GameController.DelegatesAndEvents.OnKeyboardDownArrowDown += HandleOnKeyboardDownArrowDown;
 			
@@ -276,8 +276,8 @@ namespace GUI.battleInterface {
 			
 			// Touch-pad arrows share the keyboard handlers, so both inputs navigate the same way.
 			// RemoveListeners must mirror every line here, or a handler stays attached.
-			game.GameController.DelegatesAndEvents.OnTouchPadLeftArrowDown += HandlOnKeyboardLeftArrowDown;
-			game.GameController.DelegatesAndEvents.OnTouchPadRightArrowDown += HandlOnKeyboardRightArrowDown;
+			game.GameController.DelegatesAndEvents.OnTouchPadLeftArrowDown += HandleOnKeyboardLeftArrowDown;
+			game.GameController.DelegatesAndEvents.OnTouchPadRightArrowDown += HandleOnKeyboardRightArrowDown;
 			game.GameController.DelegatesAndEvents.OnTouchPadUpArrowDown += HandleOnKeyboardUpArrowDown;
 			game.GameController.DelegatesAndEvents.OnTouchPadDownArrowDown += HandleOnKeyboardDownArrowDown;
 			
@@ -294,8 +294,8 @@ namespace GUI.battleInterface {
 			game.GameController.DelegatesAndEvents.OnBattleActionBtnPressed -= HandleOnBattleActionBtnPressed;
 			game.GameController.DelegatesAndEvents.OnTeamItemBoxUnitPressed -= HandleOnTeamItemBoxUnitPressed;
 			
-			game.GameController.DelegatesAndEvents.OnKeyboardLeftArrowDown -= HandlOnKeyboardLeftArrowDown;
-			game.GameController.DelegatesAndEvents.OnKeyboardRightArrowDown -= HandlOnKeyboardRightArrowDown;
+			game.GameController.DelegatesAndEvents.OnKeyboardLeftArrowDown -= HandleOnKeyboardLeftArrowDown;
+			game.GameController.DelegatesAndEvents.OnKeyboardRightArrowDown -= HandleOnKeyboardRightArrowDown;
 			game.GameController.DelegatesAndEvents.OnKeyboardUpArrowDown -= HandleOnKeyboardUpArrowDown;
 			game.GameController.DelegatesAndEvents.OnKeyboardDownArrowDown -= HandleOnKeyboardDownArrowDown;
 			
@@ -304,8 +304,8 @@ namespace GUI.battleInterface {
 			game.GameController.DelegatesAndEvents.OnKeyboardUpArrowReleased -= HandleOnKeyboardUpArrowReleased;
 			game.GameController.DelegatesAndEvents.OnKeyboardDownArrowReleased -= HandleOnKeyboardDownArrowReleased;
 			
-			game.GameController.DelegatesAndEvents.OnTouchPadLeftArrowDown -= HandlOnKeyboardLeftArrowDown;
-			game.GameController.DelegatesAndEvents.OnTouchPadRightArrowDown -= HandlOnKeyboardRightArrowDown;
+			game.GameController.DelegatesAndEvents.OnTouchPadLeftArrowDown -= HandleOnKeyboardLeftArrowDown;
+			game.GameController.DelegatesAndEvents.OnTouchPadRightArrowDown -= HandleOnKeyboardRightArrowDown;
 			game.GameController.DelegatesAndEvents.OnTouchPadUpArrowDown -= HandleOnKeyboardUpArrowDown;
 			game.GameController.DelegatesAndEvents.OnTouchPadDownArrowDown -= HandleOnKeyboardDownArrowDown;
 			
@@ -316,7 +316,7 @@ namespace GUI.battleInterface {
 			
 		}
 		
-		private void HandlOnKeyboardLeftArrowDown(GameObject gObj){
+		private void HandleOnKeyboardLeftArrowDown(GameObject gObj){
 			// Arrow navigation is ignored while no battle is running.
 			if (!game.GameController.BattleController.inBattle)
 				return;
@@ -336,7 +336,7 @@ namespace GUI.battleInterface {
 			}
 		}
 		
-		private void HandlOnKeyboardRightArrowDown(GameObject gObj){
+		private void HandleOnKeyboardRightArrowDown(GameObject gObj){
 			if (!game.GameController.BattleController.inBattle)
 				return;
 			
