@@ -3,7 +3,7 @@ using Xunit;
 
 public class AssetManagerTests : SceneTest
 {
-    // J2: a prepared sheet hands out its frames; misses give null.
+    // A prepared sheet hands out its frames; misses give null.
     [Fact]
     public void GetSpriteGivesAFrameOfAPreparedSheetAndNullForEachMiss()
     {

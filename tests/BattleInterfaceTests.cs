@@ -61,7 +61,7 @@ public class BattleInterfaceTests : SceneTest
         Assert.Equal(box.transform.position.y, gObjArrow.transform.position.y, 3);
     }
 
-    // J7/J8: the first action is selected, a press steps once along the row (wrapping), up to my team's last box and down to the row's nearest end.
+    // The first action is selected, a press steps once along the row (wrapping), up to my team's last box and down to the row's nearest end.
     [Fact]
     public void TheArrowKeysMoveTheSelectionAcrossTheBattleInterface()
     {
@@ -88,7 +88,7 @@ public class BattleInterfaceTests : SceneTest
         AssertSelected("BtnAction0");
     }
 
-    // J9: a click on an enemy box selects it, the green arrow giving way to a red one; a tap presses an action button; a second trigger in the same frame is dropped, and a tap with the device's mouse copy presses once.
+    // A click on an enemy box selects it, the green arrow giving way to a red one; a tap presses an action button; a second trigger in the same frame is dropped, and a tap with the device's mouse copy presses once.
     [Fact]
     public void AClickSelectsAnEnemyBoxAndATapPressesAnActionOnce()
     {

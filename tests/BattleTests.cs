@@ -27,7 +27,7 @@ public class BattleTests : SceneTest
         });
     }
 
-    // J7: walking right into the enemy's agro radius begins the battle and stops the walk.
+    // Walking right into the enemy's agro radius begins the battle and stops the walk.
     [Fact]
     public void WalkingIntoTheEnemysRadiusBeginsTheBattle()
     {

@@ -3,7 +3,7 @@ using Xunit;
 
 public class ButtonTests : SceneTest
 {
-    // J9: a button under the pointer shows over, down while held, up on release and on exit.
+    // A button under the pointer shows over, down while held, up on release and on exit.
     [Fact]
     public void AButtonUnderThePointerShowsOverDownAndUp()
     {
@@ -99,7 +99,7 @@ public class ButtonTests : SceneTest
         Assert.Equal(1, children);
     }
 
-    // J10: a mouse down on PanelLoginBtnOk reaches the PANEL_LOGIN_OK listener, not after StopListening.
+    // A mouse down on PanelLoginBtnOk reaches the PANEL_LOGIN_OK listener, not after StopListening.
     [Fact]
     public void AClickOnPanelLoginBtnOkTriggersPanelLoginOk()
     {
@@ -156,7 +156,7 @@ public class ButtonTests : SceneTest
         Assert.Equal(1, calls);
     }
 
-    // J11: Escape quits the game 0.5 s after it is pressed, not before.
+    // Escape quits the game 0.5 s after it is pressed, not before.
     [Fact]
     public void EscapeQuitsAfterHalfASecond()
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 public class GenericFunctionsTests : SceneTest
 {
-    // J16: angle from point 1 to 2 in degrees and its 4-way sector; borders go to the first match, out of range -1.
+    // Angle from point 1 to 2 in degrees and its 4-way sector; borders go to the first match, out of range -1.
     [Fact]
     public void DirectionAngleAndItsSectorsAtTheBorders()
     {

@@ -28,7 +28,7 @@ public class MapTests : SceneTest
         return shadow.GetComponent<SpriteRenderer>();
     }
 
-    // J1: the map's first frame builds the centred terrain grid and its block layers with shadows and depth.
+    // The map's first frame builds the centred terrain grid and its block layers with shadows and depth.
     [Fact]
     public void TheMapBuildsCentredTerrainAndBlockLayersOnItsFirstFrame()
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 public class ModelTests : SceneTest
 {
-    // J3: held arrow key walks the player 0.9 a second, animates it, and its shadow and depth follow.
+    // A held arrow key walks the player 0.9 a second, animates it, and its shadow and depth follow.
     [Fact]
     public void HoldingRightArrowWalksThePlayerAndItsShadow()
     {
@@ -29,7 +29,7 @@ public class ModelTests : SceneTest
         Assert.Equal(0.9f, player.transform.position.x, 0.001f);
     }
 
-    // J3: a block on the "Environment" layer stops the walk at its edge.
+    // A block on the "Environment" layer stops the walk at its edge.
     [Fact]
     public void AnEnvironmentBlockStopsTheWalkAtItsEdge()
     {
@@ -43,7 +43,7 @@ public class ModelTests : SceneTest
         Assert.Equal(0.5f, player.transform.position.y, 0.001f);
     }
 
-    // J3: two keys move on both axes and face up; the key still held sets the facing; opposed keys cancel.
+    // Two keys move on both axes and face up; the key still held sets the facing; opposed keys cancel.
     [Fact]
     public void KeyCombinationsSetMoveAndFacing()
     {
@@ -72,7 +72,7 @@ public class ModelTests : SceneTest
         Assert.Equal(1, animator.GetInteger("facingDirection"));
     }
 
-    // J5: a follower waits for the leader's third stored position, then walks to the oldest one.
+    // A follower waits for the leader's third stored position, then walks to the oldest one.
     [Fact]
     public void AFollowerWalksToTheLeadersOldestStoredPosition()
     {
@@ -96,7 +96,7 @@ public class ModelTests : SceneTest
         Assert.Equal(0, follower.GetComponent<Animator>().GetInteger("animState"));
     }
 
-    // J6: shadows take their sheet's shadow frame; renderers get the same-named frame of the model's own sheet.
+    // Shadows take their sheet's shadow frame; renderers get the same-named frame of the model's own sheet.
     [Fact]
     public void ModelsUseTheFramesOfTheirOwnSheet()
     {

@@ -5,7 +5,7 @@ using util;
 
 public class ToolTests : SceneTest
 {
-    // J13: the readout starts top right at z -5; each anchor name puts it inside that edge of the view, padding adds x and subtracts y.
+    // The readout starts top right at z -5; each anchor name puts it inside that edge of the view, padding adds x and subtracts y.
     [Fact]
     public void FPSToolChangePositionPlacesEachAnchorWithPadding()
     {
@@ -24,7 +24,7 @@ public class ToolTests : SceneTest
         }
     }
 
-    // J14: the bar's left, mid (scaled to _sizeMax) and right pieces touch edge to edge.
+    // The bar's left, mid (scaled to _sizeMax) and right pieces touch edge to edge.
     [Fact]
     public void ProgressBarLaysItsPiecesEdgeToEdge()
     {
@@ -53,7 +53,7 @@ public class ToolTests : SceneTest
         AssertPosition(new Vector3(-6f + 0.16f + 1.28f + 0.16f, 3.3f, -5f), pieces[2].position);
     }
 
-    // J15: a tween moves its axis linearly, keeps the others, and ends on its target, completed.
+    // A tween moves its axis linearly, keeps the others, and ends on its target, completed.
     [Fact]
     public void TweenReachesItsTargetAfterItsDuration()
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 public class TouchTests : SceneTest
 {
-    // J4: a touch right of the pad's centre walks the player right and lights that arrow; lifting releases all.
+    // A touch right of the pad's centre walks the player right and lights that arrow; lifting releases all.
     [Fact]
     public void ATouchRightOfThePadCentreWalksThePlayerRight()
     {
@@ -28,7 +28,7 @@ public class TouchTests : SceneTest
         AssertArrows(false, false, false, false);
     }
 
-    // J4: touches in the dead zone or off the pad fire nothing; a drag switches the arrow (4-way); a lift off the pad releases, other fingers down or not.
+    // Touches in the dead zone or off the pad fire nothing; a drag switches the arrow (4-way); a lift off the pad releases, other fingers down or not.
     [Fact]
     public void ThePadFiresOnlyOutsideItsDeadZoneAndSwitchesOnADrag()
     {
@@ -79,7 +79,7 @@ public class TouchTests : SceneTest
         AssertArrows(false, false, false, false);
     }
 
-    // J12: a finger on a GUIButton shows the zoom view sized to the button; lifting it hides the view.
+    // A finger on a GUIButton shows the zoom view sized to the button; lifting it hides the view.
     [Fact]
     public void AFingerOnAGUIButtonShowsTheZoomView()
     {
@@ -99,7 +99,7 @@ public class TouchTests : SceneTest
         AssertZoomShown(false);
     }
 
-    // J12: only the GUIButton layer counts; a finger moved off the button hides the view, back on re-shows the same one.
+    // Only the GUIButton layer counts; a finger moved off the button hides the view, back on re-shows the same one.
     [Fact]
     public void TheZoomViewFollowsTheFingerOnAndOffButtons()
     {
