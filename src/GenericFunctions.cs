@@ -68,8 +68,8 @@ public class GenericFunctions{
     /// into its Cos and Sin components.
     /// </summary>
     public static float getDistanceAdjacent(float angle, float hypot){
-        float retOpp = Mathf.Sin(angle / RADEG) * hypot;
-        return retOpp;
+        float retAdj = Mathf.Sin(angle / RADEG) * hypot;
+        return retAdj;
     }
     
     //merge the second list into the first by attaching the to the end of A.
